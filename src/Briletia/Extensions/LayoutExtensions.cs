@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Briletia.Extensions
+{
+    public static class LayoutExtensions
+    {
+        public static int GetColumnAmount(this GridLayoutGroup grid)
+        {
+            switch(grid.constraint)
+            {
+                case GridLayoutGroup.Constraint.FixedColumnCount:
+                    return grid.constraintCount;
+
+                case GridLayoutGroup.Constraint.FixedRowCount:
+                    // Columns follow from the row count. Example: 7 children in 3 rows give ceil(7
+                    // / 3) = 3 columns.
+                    return Mathf.CeilToInt(grid.transform.GetActiveChildCount() / (float)grid.constraintCount);
+
+                case GridLayoutGroup.Constraint.Flexible:
+                default:
+                    {
+                        // source is taken from the GridLayout source code
+                        int columns = 0;
+
+                        // With no cell width the loop below would not shrink width per cell, so -1
+                        // signals that no count exists.
+                        if (grid.cellSize.x <= 0)
+                        {
+                            return -1;
+                        }
+
+                        var rectTransform = grid.transform as RectTransform;
+                        float width = rectTransform.rect.width;
+                        width -= grid.padding.left + grid.padding.right;
+
+                        // A column counts only while width is still above zero after its cell.
+                        // Example: width 100, cell 30, spacing 10 gives 70, 60, 30, 20, -10, so 2
+                        // columns.
+                        while (width > 0)
+                        {
+                            width -= grid.cellSize.x;
+                            if (width > 0)
+                                columns++;
+
+                            width -= grid.spacing.x;
+                        }
+                        return columns;
+                    }
+            }
+        }
+
+        public static int GetRowAmount(this GridLayoutGroup grid)
+        {
+            switch (grid.constraint)
+            {
+                // fixed by default
+                case GridLayoutGroup.Constraint.FixedRowCount:
+                    return grid.constraintCount;
+
+                // calculate rows
+                case GridLayoutGroup.Constraint.FixedColumnCount:
+                case GridLayoutGroup.Constraint.Flexible:
+                default:
+                    // Flexible grids reuse the column estimate, so a -1 from it carries into this
+                    // division. Example: 7 children in 3 columns give 3 rows.
+                    return Mathf.CeilToInt(grid.transform.GetActiveChildCount() / (float)grid.GetColumnAmount());
+            }
+        }
+    }
+}
