@@ -54,8 +54,6 @@ namespace Briletia.Cameras
                 return;
             }
 
-            // Assigns the field of view even when it is negative; only the transition routine
-            // skips a negative value.
             SetSetting(_settings[index]);
         }
 
@@ -69,7 +67,11 @@ namespace Briletia.Cameras
 
             transform.position = setting.position;
             transform.rotation = setting.rotation;
-            _camera.fieldOfView = setting.fieldOfView;
+            // A negative field of view leaves the camera's as it is, as in the transition routine.
+            if (setting.fieldOfView >= 0.0f)
+            {
+                _camera.fieldOfView = setting.fieldOfView;
+            }
         }
 
         public void TransitionToSetting(int index, float duration, Action callback = null)
@@ -93,11 +95,11 @@ namespace Briletia.Cameras
                 _camera = GetComponent<Camera>();
             }
 
-            // Zero or negative duration snaps instantly and the callback is not invoked in that
-            // case.
+            // Zero or negative duration snaps instantly and invokes the callback at once.
             if (duration <= 0.0f)
             {
                 SetSetting(setting);
+                callback?.Invoke();
             }
             else
             {

@@ -31,8 +31,8 @@ namespace Briletia.Cameras
         }
 
         /// <summary>
-        /// With a duration of zero or less the positioner snaps and transitionFinished is not
-        /// raised.
+        /// With a duration of zero or less the positioner snaps and raises transitionFinished at
+        /// once.
         /// </summary>
         private void OnEnable()
         {

@@ -127,9 +127,9 @@ namespace Briletia.Extensions
                 for (int x = 0; x < widthPercentages.Length; x++)
                 {
                     var section = row.CopyWithWidth(dims.x * widthPercentages[x]);
-                    section.x += startPos.x + spacingX;
+                    section.x += startPos.x;
 
-                    startPos.x += section.width;
+                    startPos.x += section.width + spacingX;
                     rects[y, x] = section;
                 }
             }

@@ -4,43 +4,6 @@ using System.Linq;
 using Briletia.Helpers;
 using UnityEngine;
 
-namespace Briletia.InputManagement {
-	#region ENUMS
-
-	public enum InputDevices
-	{
-		None = 0,
-		Keyboard,
-		Gamepad
-	}
-
-	public enum InputTypes
-	{
-		None = 0,
-		Press,
-		Hold,
-		Release
-	}
-
-	public enum ButtonActions
-	{
-		None = 0,
-		Start,
-		Back,
-		Confirm,
-		Jump,
-		Attack
-	}
-
-	public enum AxisActions
-	{
-		None = 0,
-		Move,
-		Tilt
-	}
-	#endregion // ENUMS
-}
-
 namespace Briletia.Helpers {
 
 	#region EXTENSION_METHODS
@@ -71,7 +34,7 @@ namespace Briletia.Helpers {
 
 		/// <summary>
 		/// Returns the names whose values appear in indices, in the order given. Values that don't
-		/// exist are skipped, so for InputTypes, [2, 9] gives ["Hold"].
+		/// exist are skipped, so for InputTypes, [2, 9] gives ["Release"].
 		/// </summary>
 		public static string[] GetEnumNames<TEnum>(int[] indices = null) where TEnum : IConvertible
 		{

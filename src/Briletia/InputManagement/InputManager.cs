@@ -175,8 +175,14 @@ namespace Briletia.InputManagement {
 		/// </summary>
 		public KeyCode ListenForInput(out InputDevices device, out int gamepadId)
 		{
-			// Gamepad ids start at 1, matching the "Joy1" axis names. Only gamepads are scanned
-			// here, so a keyboard press is never reported.
+			// The keyboard is scanned first, then the gamepads. Gamepad ids start at 1, matching
+			// the "Joy1" axis names.
+			KeyCode keyboardKey = GetAnyKeyDown(InputDevices.Keyboard);
+			if (keyboardKey != KeyCode.None) {
+				device = InputDevices.Keyboard;
+				gamepadId = 0;
+				return keyboardKey;
+			}
 			for (int i = 1; i <= Input.GetJoystickNames().Length; i++)
 			{
 				KeyCode key = GetAnyKeyDown(InputDevices.Gamepad, i);

@@ -12,6 +12,7 @@ namespace Briletia.InputManagement
 		protected float _repeatDelay;
 		protected T _lastValue;
 		protected float _lastTimestamp;
+		protected bool _repeating;
 
 		public InputPoller(float delay) : this(delay, delay)
 		{
@@ -43,7 +44,7 @@ namespace Briletia.InputManagement
 		/// <summary>
 		/// The first repeat waits for _initialDelay, and later repeats wait for _repeatDelay.
 		/// </summary>
-		protected override float CurrentDelay { get { return _lastValue == 0 ? _initialDelay : _repeatDelay; } }
+		protected override float CurrentDelay { get { return _repeating ? _repeatDelay : _initialDelay; } }
 
 		public override int Update(int value)
 		{
@@ -55,6 +56,7 @@ namespace Briletia.InputManagement
 			// as going from 1 to -1, still waits for the delay.
 			if (_lastValue == 0 || (Time.time - _lastTimestamp) > CurrentDelay) {
 				_lastTimestamp = Time.time;
+				_repeating = _lastValue != 0;
 				// Example with delays of 0.5 and 0.1: pressing at t=0 passes, t=0.3 is blocked,
 				// t=0.51 passes, and after that repeats come every 0.1.
 				_lastValue = value;
@@ -76,7 +78,7 @@ namespace Briletia.InputManagement
 			_lastValue = 0f;
 		}
 
-		protected override float CurrentDelay { get { return _lastValue == 0f ? _initialDelay : _repeatDelay; } }
+		protected override float CurrentDelay { get { return _repeating ? _repeatDelay : _initialDelay; } }
 
 		public override float Update(float value)
 		{
@@ -88,6 +90,7 @@ namespace Briletia.InputManagement
 			// never reset the throttle.
 			if (_lastValue == 0 || (Time.time - _lastTimestamp) > CurrentDelay) {
 				_lastTimestamp = Time.time;
+				_repeating = _lastValue != 0;
 				_lastValue = value;
 				return value;
 			}
@@ -107,7 +110,7 @@ namespace Briletia.InputManagement
 			_lastValue = Vector2.zero;
 		}
 
-		protected override float CurrentDelay { get { return _lastValue == Vector2.zero ? _initialDelay : _repeatDelay; } }
+		protected override float CurrentDelay { get { return _repeating ? _repeatDelay : _initialDelay; } }
 
 		public override Vector2 Update(Vector2 value)
 		{
@@ -119,6 +122,7 @@ namespace Briletia.InputManagement
 			// stable values to compare.
 			if (_lastValue == Vector2.zero || (Time.time - _lastTimestamp) > CurrentDelay) {
 				_lastTimestamp = Time.time;
+				_repeating = _lastValue != Vector2.zero;
 				_lastValue = value;
 				return value;
 			}
