@@ -6,9 +6,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5 }
+    public enum ForceMode { Acceleration = 5 }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
     public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
@@ -25,7 +25,7 @@ namespace UnityEngine
         /// <summary>
         /// The torque is in local axes; as an acceleration it adds rotation * torque * dt.
         /// </summary>
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
             angularVelocity += transform.rotation * torque * Time.deltaTime;
         }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
@@ -96,6 +95,9 @@ namespace UnityEngine
         /// </summary>
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
         public static bool isPlaying { get; internal set; }
+        /// <summary>
+        /// Host side: whether Quit was called; the host stops then.
+        /// </summary>
         public static bool quitRequested { get; internal set; }
 
         public static void Quit() { quitRequested = true; }
