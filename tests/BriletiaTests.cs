@@ -286,8 +286,7 @@ public class BriletiaTests : EngineTest
     [Fact]
     public void DoAfterRunsTheActionOnceTheWaitIsOver()
     {
-        var mono = Add<Billboard>("Host");
-        mono.enabled = false;
+        var mono = Add<CameraController>("Host");
         int calls = 0;
 
         mono.DoAfter(new WaitForSeconds(0.5f), () => calls++);
