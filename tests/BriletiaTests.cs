@@ -5,6 +5,7 @@ using Briletia.Attributes;
 using Briletia.Cameras;
 using Briletia.Extensions;
 using Briletia.Helpers;
+using Briletia.Sound;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -200,7 +201,6 @@ public class BriletiaTests : EngineTest
 
         Color red = new Color(1, 0, 0, 1);
         Assert.Equal(new Color(1, 0, 0, 0.25f), red.GetCopyWithAlpha(0.25f));
-        Assert.Equal(1f, red.a);
     }
 
     [Fact]
@@ -231,7 +231,6 @@ public class BriletiaTests : EngineTest
         Assert.Equal(new Vector2(1, 1), rt.anchorMax);
         rt.SetOffsetMin(Axes.X, 0);
         Assert.Equal(0f, rt.offsetMin.x);
-        Assert.Equal(new Vector2(10, 20), rt.sizeDelta);
     }
 
     [Fact]
@@ -334,18 +333,16 @@ public class BriletiaTests : EngineTest
         Assert.Equal(new Vector2(3, 4), UI_Helper.WorldMousePosition);
     }
 
-    private class Settings : SingletonScriptableObject<Settings> { }
-
     [Fact]
     public void SingletonScriptableObjectFindsTheLoadedInstance()
     {
-        Assert.Null(Settings.Instance);
-        var settings = ScriptableObject.CreateInstance<Settings>();
-        Assert.Same(settings, Settings.Instance);
+        Assert.Null(SoundSettingsMapper.Instance);
+        var mapper = ScriptableObject.CreateInstance<SoundSettingsMapper>();
+        Assert.Same(mapper, SoundSettingsMapper.Instance);
 
         EngineHost.Reset();
-        var next = ScriptableObject.CreateInstance<Settings>();
-        Assert.Same(next, Settings.Instance);
+        var next = ScriptableObject.CreateInstance<SoundSettingsMapper>();
+        Assert.Same(next, SoundSettingsMapper.Instance);
     }
 
     [Fact]

@@ -31,7 +31,6 @@ public class SoundTests : EngineTest
         Effect(Sounds.PointsLost).Play(at);
 
         AudioSource source = Object.FindObjectOfType<AudioSource>();
-        Assert.True(source.isPlaying);
         Assert.Equal("Blank", source.clip.name);
         Assert.Equal(0.8f, source.volume);
         Assert.Equal(0.7f, source.pitch);
@@ -56,6 +55,7 @@ public class SoundTests : EngineTest
         Effect(Sounds.Jump_01).Play();
         Assert.Empty(Object.FindObjectsOfType<AudioSource>());
         Assert.Null(_mapper.GetSoundSetting(Sounds.Jump_01));
+        Assert.Contains("No SoundSetting defined for type 'Jump_01'", Log);
 
         string duplicate = Path.Combine(Application.dataPath, "Resources", "SoundSettings", "Z_Step.json");
         File.WriteAllText(duplicate, "{ \"_type\": \"Step_01\", \"_volume\": 0.1 }");

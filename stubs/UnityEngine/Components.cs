@@ -10,7 +10,7 @@ namespace UnityEngine
 
     public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic, Linear }
 
     /// <summary>
     /// Moved once a frame by the host's physics step: no gravity and no collisions.
@@ -46,11 +46,11 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         [field: SerializeField] public bool isTrigger { get; set; }
 
-        internal virtual bool Overlaps(Vector3 point, float radius) { return false; }
+        internal abstract bool Overlaps(Vector3 point, float radius);
     }
 
     public class SphereCollider : Collider
@@ -129,7 +129,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         [field: SerializeField] public string text { get; set; } = "";
-        [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 
     public class Light : Behaviour

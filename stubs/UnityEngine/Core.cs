@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Abs(float f) { return Math.Abs(f); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
@@ -60,8 +59,6 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random();
 
-        public static void InitState(int seed) { _random = new System.Random(seed); }
-
         /// <summary>
         /// min inclusive, max exclusive (min when max is not above min).
         /// </summary>
@@ -94,7 +91,10 @@ namespace UnityEngine
         /// The program's own folder; Resources/ and Save/ lie under it.
         /// </summary>
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static bool isPlaying { get; internal set; }
+        /// <summary>
+        /// This host only plays: true from the start, the scene's Awake and OnEnable included.
+        /// </summary>
+        public static bool isPlaying { get { return true; } }
         /// <summary>
         /// Host side: whether Quit was called; the host stops then.
         /// </summary>

@@ -26,7 +26,6 @@ namespace UnityEngine
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
-            Application.isPlaying = true;
             Time.frameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
@@ -92,7 +91,6 @@ namespace UnityEngine
             Input.Axes.Clear();
             Input.Joysticks = new string[0];
             Input.mousePosition = Vector3.zero;
-            Application.isPlaying = false;
             Application.quitRequested = false;
             EventSystem.current = null;
         }
@@ -196,12 +194,6 @@ namespace UnityEngine
                 mono._live = true;
                 Call(mono, "OnEnable");
             }
-        }
-
-        internal static void EnabledChanged(MonoBehaviour mono)
-        {
-            if (!mono.enabled) mono._live = false;
-            else if (mono._awoken && mono.gameObject.activeInHierarchy) Wake(mono);
         }
 
         internal static void SetActive(GameObject gameObject, bool value)

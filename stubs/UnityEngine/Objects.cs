@@ -54,7 +54,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return base.Equals(other); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
     }
 
     public sealed class GameObject : Object
@@ -119,15 +118,7 @@ namespace UnityEngine
     {
         [SerializeField] private bool _enabled = true;
 
-        public bool enabled
-        {
-            get { return _enabled; }
-            set
-            {
-                _enabled = value;
-                if (this is MonoBehaviour mono) EngineHost.EnabledChanged(mono);
-            }
-        }
+        public bool enabled { get { return _enabled; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -157,7 +148,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
         public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
         public int childCount { get { return _children.Count; } }
 
         public Vector3 position

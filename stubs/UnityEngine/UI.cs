@@ -42,8 +42,6 @@ namespace UnityEngine.UI
     {
         public int left;
         public int right;
-        public int top;
-        public int bottom;
     }
 
     public class GridLayoutGroup : MonoBehaviour
