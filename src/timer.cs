@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Counts frame time up to Duration; set in the inspector and ticked by its owner once a frame.
+/// Counts frame time since its start or Restart, on past Duration; set in the inspector and ticked
+/// by its owner once a frame.
 /// </summary>
 [Serializable]
 public class timer

@@ -130,15 +130,14 @@ public class BriletiaTests : EngineTest
         var applier = holder.AddComponent<CameraSettingApplier>();
         applier.Set(Setting(7, 50));
         GameScene.Set(applier, "_transitionDuration", 0f);
-        bool started = false, finished = false;
-        applier.transitionStarted = () => started = true;
-        applier.transitionFinished = () => finished = true;
+        var events = new List<string>();
+        applier.transitionStarted = () => events.Add("Started");
+        applier.transitionFinished = () => events.Add("Finished");
 
         holder.SetActive(true);
 
         Assert.Same(positioner, applier.CameraPositioner);
-        Assert.True(started);
-        Assert.True(finished);
+        Assert.Equal(new[] { "Started", "Finished" }, events);
         Assert.Equal(7f, positioner.transform.position.x);
         Assert.Equal(50f, positioner.GetComponent<Camera>().fieldOfView);
 
@@ -259,6 +258,9 @@ public class BriletiaTests : EngineTest
         grid.spacing = new Vector2(10, 10);
         Assert.Equal(2, grid.GetColumnAmount());
         Assert.Equal(3, grid.GetRowAmount());
+        grid.spacing = new Vector2(5, 5);
+        Assert.Equal(3, grid.GetColumnAmount());
+        Assert.Equal(2, grid.GetRowAmount());
         grid.cellSize = Vector2.zero;
         Assert.Equal(-1, grid.GetColumnAmount());
     }

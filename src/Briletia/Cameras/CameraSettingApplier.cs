@@ -13,8 +13,8 @@ namespace Briletia.Cameras
         public CameraPositioner CameraPositioner { get { return _cameraPositioner; } set { _cameraPositioner = value; } }
 
         /// <summary>
-        /// Invoked right after the transition is started; transitionFinished is handed on as the
-        /// positioner's callback.
+        /// Invoked as the transition starts, before transitionFinished even for a snap;
+        /// transitionFinished is handed on as the positioner's callback.
         /// </summary>
         public Action transitionStarted = null;
         public Action transitionFinished = null;
@@ -55,10 +55,10 @@ namespace Briletia.Cameras
             }
             else
             {
+                transitionStarted?.Invoke();
                 // The delegate value is read here, so handlers added to transitionFinished after
                 // this call are not invoked for this transition.
                 _cameraPositioner.TransitionToSetting(_cameraSetting, duration, transitionFinished);
-                transitionStarted?.Invoke();
             }
         }
 

@@ -34,13 +34,13 @@ namespace Briletia.Extensions
                         float width = rectTransform.rect.width;
                         width -= grid.padding.left + grid.padding.right;
 
-                        // A column counts only while width is still above zero after its cell.
-                        // Example: width 100, cell 30, spacing 10 gives 70, 60, 30, 20, -10, so 2
+                        // A column counts while the width left after its cell is not below zero.
+                        // Example: width 110, cell 30, spacing 10 gives 80, 70, 40, 30, 0, so 3
                         // columns.
                         while (width > 0)
                         {
                             width -= grid.cellSize.x;
-                            if (width > 0)
+                            if (width >= 0)
                                 columns++;
 
                             width -= grid.spacing.x;

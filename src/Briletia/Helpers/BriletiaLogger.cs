@@ -16,7 +16,7 @@ namespace Briletia.Helpers
             Debug.Log(Prefix(context) + string.Format(format, args));
         }
 
-        #endregion
+        #endregion // Log
 
         #region Warning
 
@@ -30,7 +30,7 @@ namespace Briletia.Helpers
             LogWarning(context, string.Format(format, args));
         }
 
-        #endregion
+        #endregion // Warning
 
         #region Error
 
@@ -60,7 +60,7 @@ namespace Briletia.Helpers
             LogErrorFormat(context, format, args);
         }
 
-        #endregion
+        #endregion // Error
 
         private static string Prefix(object context)
         {

@@ -65,7 +65,7 @@ namespace Briletia.Helpers
             }
         }
 
-        #endregion
+        #endregion // Easing
 
         #region Lerp
 
@@ -92,6 +92,6 @@ namespace Briletia.Helpers
             }
         }
 
-        #endregion
+        #endregion // Lerp
     }
 }

@@ -175,7 +175,7 @@ namespace Briletia.InputManagement
 
 		private KeyCode GetKeyboardKey(int keyId)
 		{
-			// Unlike GetAnyKey, both bounds are inclusive here and Escape is not filtered out.
+			// As in GetAnyKey, both bounds are inclusive; unlike it, Escape is not filtered out here.
 			if (keyId < (int) KEYBOARD_FIRST || keyId > (int) KEYBOARD_LAST)
 				return KeyCode.None;
 			return (KeyCode) keyId;
