@@ -1,11 +1,12 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays the game's scene at 60 frames a second from key commands, one a line:
+/// Plays the game's scene, or the wheel's, at 60 frames a second from key commands, one a line:
 /// press KEY… (down for one frame, then up), hold KEY… N (N frames), wait N, click [BUTTON] and
 /// show. KEY is a KeyCode name.
 /// </summary>
@@ -25,16 +26,25 @@ public class Session
     public bool HasQuit { get { return Application.quitRequested; } }
 
     /// <summary>
-    /// Builds the scene and runs its first frame, so Start has run before the first command.
+    /// Builds the game's scene, or the wheel's, and runs its first frame, so Start has run before
+    /// the first command.
     /// </summary>
-    public Session()
+    public Session(bool wheel = false)
     {
-        Game = GameScene.Build();
+        if (wheel)
+        {
+            WheelScene.Build();
+        }
+        else
+        {
+            Game = GameScene.Build();
+        }
         Frames(1);
     }
 
     /// <summary>
-    /// Runs one command; false once the game has quit.
+    /// Runs one command; false once the game has quit. A line that can't be read is reported as an
+    /// unknown command.
     /// </summary>
     public bool Execute(string line)
     {
@@ -44,6 +54,19 @@ public class Session
             return !HasQuit;
         }
 
+        try
+        {
+            Command(words, line);
+        }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("Unknown command: " + line);
+        }
+        return !HasQuit;
+    }
+
+    private void Command(string[] words, string line)
+    {
         switch (words[0])
         {
             case "press":
@@ -65,7 +88,6 @@ public class Session
                 Console.WriteLine("Unknown command: " + line);
                 break;
         }
-        return !HasQuit;
     }
 
     /// <summary>
@@ -110,10 +132,18 @@ public class Session
     }
 
     /// <summary>
-    /// What the screen shows: the active texts, sprites and images, the player and the open puzzle.
+    /// What the screen shows: the active texts, sprites and images, the player and the open puzzle;
+    /// in the wheel's scene, the wheel's angular velocity and motion amount.
     /// </summary>
     private void Show()
     {
+        ExampleWheelController wheel = UnityEngine.Object.FindObjectOfType<ExampleWheelController>();
+        if (wheel)
+        {
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Wheel: angular velocity {0}, _MotionAmount {1:F3}",
+                wheel.GetComponent<Rigidbody>().angularVelocity, wheel.motionVectorRenderer.material.GetFloat("_MotionAmount")));
+            return;
+        }
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             Console.WriteLine("Text " + text.name + ": " + text.text);

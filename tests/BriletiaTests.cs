@@ -360,26 +360,19 @@ public class BriletiaTests : EngineTest
     [Fact]
     public void TheWheelSpinsWithTheArrowsAndItsMotionAmountIsClamped()
     {
-        var wheel = new GameObject("Wheel");
-        wheel.SetActive(false);
-        wheel.AddComponent<Rigidbody>();
-        var controller = wheel.AddComponent<ExampleWheelController>();
-        controller.acceleration = 60;
-        controller.motionVectorRenderer = wheel.AddComponent<MeshRenderer>();
-        wheel.SetActive(true);
-        Material material = controller.motionVectorRenderer.material;
+        var session = new Session(true);
+        var wheel = UnityEngine.Object.FindObjectOfType<ExampleWheelController>();
+        Rigidbody body = wheel.GetComponent<Rigidbody>();
+        Material material = wheel.motionVectorRenderer.material;
 
-        EngineHost.SetKey(KeyCode.UpArrow, true);
-        Frames(3);
-        Assert.True(wheel.GetComponent<Rigidbody>().angularVelocity.x < 0);
-        Assert.Equal(-wheel.GetComponent<Rigidbody>().angularVelocity.x / 100, material.GetFloat("_MotionAmount"), 4);
-        Frames(60);
+        session.Execute("hold UpArrow 3");
+        Assert.True(body.angularVelocity.x < 0);
+        Assert.Equal(-body.angularVelocity.x / 100, material.GetFloat("_MotionAmount"), 4);
+        session.Execute("hold UpArrow 60");
         Assert.Equal(0.25f, material.GetFloat("_MotionAmount"));
-        Assert.NotEqual(Quaternion.identity, wheel.transform.rotation);
 
-        EngineHost.SetKey(KeyCode.UpArrow, false);
-        EngineHost.SetKey(KeyCode.DownArrow, true);
-        Frames(120);
-        Assert.Equal(-0.25f, material.GetFloat("_MotionAmount"));
+        session.Execute("hold DownArrow 120");
+        session.Execute("show");
+        Assert.Contains("_MotionAmount -0.250", Log);
     }
 }

@@ -299,6 +299,20 @@ public class GameTests : EngineTest
     }
 
     [Fact]
+    public void ALineThatCantBeReadIsReportedAndThePlayGoesOn()
+    {
+        _session = new Session();
+
+        Assert.True(_session.Execute("press Foo"));
+        Assert.True(_session.Execute("wait x"));
+        Run("click", "wait 30");
+
+        Assert.Contains("Unknown command: press Foo", Log);
+        Assert.Contains("Unknown command: wait x", Log);
+        Assert.True(Game.HUD.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheQuitButtonEndsThePlay()
     {
         _session = new Session();
