@@ -160,11 +160,11 @@ public class BriletiaTests : EngineTest
 
         var list = new List<string> { "a", "b", "c", "d", "e" };
         list.Move("b", 4);
-        Assert.Equal(new[] { "a", "c", "d", "b", "e" }, list);
+        Assert.Equal(new[] { "a", "c", "d", "e", "b" }, list);
         list.Move(0, 99);
-        Assert.Equal(new[] { "c", "d", "b", "a", "e" }, list);
+        Assert.Equal(new[] { "c", "d", "e", "b", "a" }, list);
         list.Move(3, -5);
-        Assert.Equal(new[] { "a", "c", "d", "b", "e" }, list);
+        Assert.Equal(new[] { "b", "c", "d", "e", "a" }, list);
         list.Move("z", 0);
         list.Move(9, 0);
         Assert.Contains("Unable to move item, not found in the list.", Log);
@@ -263,6 +263,7 @@ public class BriletiaTests : EngineTest
         Assert.Equal(2, grid.GetRowAmount());
         grid.cellSize = Vector2.zero;
         Assert.Equal(-1, grid.GetColumnAmount());
+        Assert.Equal(6, grid.GetRowAmount());
     }
 
     [Fact]
@@ -311,6 +312,7 @@ public class BriletiaTests : EngineTest
     public void PathHelperMakesResourcePathsAndFolders()
     {
         Assert.Equal("Sprites/Hero", PathHelper.ToResourcePath("Assets/Resources/Sprites/Hero.png"));
+        Assert.Equal("Sprites/MyResources", PathHelper.ToResourcePath("Assets/Resources/Sprites/MyResources.png"));
         Assert.Equal("Assets/Sprites/Hero", PathHelper.ToResourcePath(@"Assets\Sprites\Hero.png"));
         Assert.Equal("Notes", PathHelper.ToResourcePath("Resources/Notes..."));
         Assert.Null(PathHelper.ToResourcePath(null));

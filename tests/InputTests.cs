@@ -104,7 +104,7 @@ public class InputTests : EngineTest
     }
 
     [Fact]
-    public void AnyKeyCoversAltGrButSkipsEscape()
+    public void AnyKeyCoversAltGrButSkipsEscapeAndAnUnassignedGamepad()
     {
         EngineHost.SetKey(KeyCode.Escape, true);
         Assert.Equal(KeyCode.None, ControlSet.GetAnyKey(InputTypes.Press, InputDevices.Keyboard));
@@ -112,6 +112,9 @@ public class InputTests : EngineTest
         EngineHost.SetKey(KeyCode.AltGr, true);
         Assert.Equal(KeyCode.AltGr, ControlSet.GetAnyKey(InputTypes.Hold, InputDevices.Keyboard));
         Assert.Equal(KeyCode.None, ControlSet.GetAnyKey(InputTypes.Hold, InputDevices.None));
+
+        EngineHost.SetKey((KeyCode)323, true); // a mouse button, just below the gamepads' keys
+        Assert.Equal(KeyCode.None, new ControlSet { DeviceType = InputDevices.Gamepad }.GetAnyKey(InputTypes.Press));
     }
 
     [Fact]

@@ -48,7 +48,7 @@ namespace Briletia.Extensions
 
         /// <summary>
         /// Moves the first element equal to item, so with duplicates only the earliest one moves.
-        /// newIndex is the slot before removal, and out-of-range values are clamped.
+        /// newIndex is the item's slot after the move, and out-of-range values are clamped.
         /// </summary>
         public static void Move<T>(this IList<T> list, T item, int newIndex)
         {
@@ -70,11 +70,9 @@ namespace Briletia.Extensions
             if (oldIndex == newIndex) return;
 
             list.RemoveAt(oldIndex);
-            // Removing the item shifts every later element down by one, so a target after the old
-            // slot drops by one. Example: in a five-item list, moving index 1 to 4 inserts at 3 of
-            // the four items left.
-            if (newIndex > oldIndex) newIndex--;
-            newIndex = Mathf.Clamp(newIndex, 0, Mathf.Max(0, list.Count - 1));
+            // The item ends at newIndex. Example: in a five-item list, moving index 1 to 4 inserts
+            // at 4, after the four items left.
+            newIndex = Mathf.Clamp(newIndex, 0, list.Count);
             list.Insert(newIndex, item);
         }
 
@@ -93,9 +91,8 @@ namespace Briletia.Extensions
 
             T item = list[oldIndex];
             list.RemoveAt(oldIndex);
-            // Same shift as the item overload, because the removal happens before the insert.
-            if (newIndex > oldIndex) newIndex--;
-            newIndex = Mathf.Clamp(newIndex, 0, Mathf.Max(0, list.Count - 1));
+            // As in the item overload, the item ends at newIndex.
+            newIndex = Mathf.Clamp(newIndex, 0, list.Count);
             list.Insert(newIndex, item);
         }
 

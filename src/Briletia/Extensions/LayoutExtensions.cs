@@ -62,9 +62,9 @@ namespace Briletia.Extensions
                 case GridLayoutGroup.Constraint.FixedColumnCount:
                 case GridLayoutGroup.Constraint.Flexible:
                 default:
-                    // Flexible grids reuse the column estimate, so a -1 from it carries into this
-                    // division. Example: 7 children in 3 columns give 3 rows.
-                    return Mathf.CeilToInt(grid.transform.GetActiveChildCount() / (float)grid.GetColumnAmount());
+                    // Flexible grids reuse the column estimate, taken as at least one column when
+                    // no cell fits or it is -1. Example: 7 children in 3 columns give 3 rows.
+                    return Mathf.CeilToInt(grid.transform.GetActiveChildCount() / (float)Mathf.Max(1, grid.GetColumnAmount()));
             }
         }
     }

@@ -88,9 +88,10 @@ namespace Briletia.Helpers
 
             path = UnifySeparators(path);
 
-            // Matches the last occurrence of the text anywhere in the path. Without one, the whole
-            // path is kept.
-            int resourceIndex = path.LastIndexOf(ResourcesFolderName);
+            // Matches the last folder named Resources, not the text inside another name. Without
+            // one, the whole path is kept.
+            char separator = Path.DirectorySeparatorChar;
+            int resourceIndex = (separator + path + separator).LastIndexOf(separator + ResourcesFolderName + separator);
             if (resourceIndex >= 0)
             {
                 path = path.Substring(resourceIndex + ResourcesFolderName.Length);
@@ -99,7 +100,7 @@ namespace Briletia.Helpers
             // Example: "Assets/Resources/Sprites/Hero.png" becomes "Sprites/Hero".
             if (Path.HasExtension(path))
             {
-                path = path.Replace(Path.GetExtension(path), "");
+                path = path.Substring(0, path.Length - Path.GetExtension(path).Length);
             }
 
             // A name ending in a period has no extension for HasExtension, so its trailing dots

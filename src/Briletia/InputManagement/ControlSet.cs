@@ -64,7 +64,7 @@ namespace Briletia.InputManagement
 
 		public static KeyCode GetAnyKey(InputTypes interactionType, InputDevices deviceType, int gamepadId = 0)
 		{
-			if (deviceType == InputDevices.Gamepad) {
+			if (deviceType == InputDevices.Gamepad && gamepadId >= 0) {
 				// Each gamepad owns a block of 20 key codes starting at 330, so gamepadId 2 scans
 				// codes 370 to 389. With the default of 0 the scan starts at 330 itself.
 				int gamepadOffset = FIRST_GAMEPAD_BUTTON + (gamepadId * GAMEPAD_BUTTON_AMOUNT);
@@ -93,8 +93,8 @@ namespace Briletia.InputManagement
 
 		public KeyCode GetAnyKey(InputTypes interactionType)
 		{
-			// Uses the slot this set was assigned to, so an unassigned set scans with GamepadId
-			// -1.
+			// Uses the slot this set was assigned to, so an unassigned gamepad set (GamepadId -1)
+			// finds no key.
 			return GetAnyKey(interactionType, DeviceType, GamepadId);
 		}
 #endregion // INPUT-INFO
