@@ -34,9 +34,9 @@ public class ButtonPrompt : MonoBehaviour
     
     /// <summary>
     /// Resources paths are relative to any Resources folder, so the sprites must live under a
-    /// ButtonPrompts subfolder there.
+    /// ButtonPrompts subfolder there. Resources paths take a forward slash on every platform.
     /// </summary>
-    private static string PROMPTS_BASE_PATH = "ButtonPrompts" + Path.DirectorySeparatorChar;
+    private static string PROMPTS_BASE_PATH = "ButtonPrompts/";
     
     private bool _disabled = false;
     
@@ -61,13 +61,13 @@ public class ButtonPrompt : MonoBehaviour
         // Renderers are optional here; an unassigned one is skipped and keeps its sprite.
         if(_shapeRenderer != null)
         {
-            _shapeRenderer.color = SHAPE_COLOR;
+            _shapeRenderer.color = _disabled ? SHAPE_DISABLED_COLOR : SHAPE_COLOR;
             _shapeRenderer.sprite = Resources.Load<Sprite>(PROMPTS_BASE_PATH + "Button_Background");
         }
 
         if(_iconRenderer != null)
         {
-            _iconRenderer.color = ICON_COLOR;
+            _iconRenderer.color = _disabled ? ICON_DISABLED_COLOR : ICON_COLOR;
             _iconRenderer.sprite = GetPromptIconPath(_controlType);
         }
     }

@@ -244,10 +244,10 @@ public class Game : MonoBehaviour
                         Vector3 fromPuzzleToPlayer = Puzzle.transform.position - Player.transform.position;
                         // Flattened to the ground plane so the marker points at the puzzle
                         // horizontally; if the player is directly over it the length is zero and
-                        // Dir becomes NaN.
+                        // Dir is zero, so the marker sits over the player.
                         Vector3 projected = new Vector3(fromPuzzleToPlayer.x, 0.0f, fromPuzzleToPlayer.z);
                         float ProjectedLength = projected.magnitude;
-                        Vector3 Dir = projected / ProjectedLength;
+                        Vector3 Dir = projected.normalized;
 
                         // Marker sits on the line toward the puzzle, at most PuzzleMarkerOffsetMax
                         // from the player, raised 3 units.
@@ -413,11 +413,11 @@ public class Game : MonoBehaviour
         bool noNewHighScore = StatsRuntime.NewHighscoreAchieved || StatsRuntime.NewComboLevelAchieved;
         Handle.WifeImage.sprite = noNewHighScore ? Handle.WifeGood : Handle.WifeBad;
 
-        // Save lives under the data folder; the directory is created first so FileMode.Create can
-        // write there.
-        string DestinationFilePath = Application.dataPath + FILE_SAVE;
+        // Save lives under the user's writable data folder; the directory is created first so
+        // FileMode.Create can write there.
+        string DestinationFilePath = Application.persistentDataPath + FILE_SAVE;
 
-        Directory.CreateDirectory(Application.dataPath + "/Save/");
+        Directory.CreateDirectory(Application.persistentDataPath + "/Save/");
 
         using (FileStream file = new FileStream(DestinationFilePath, FileMode.Create))
         using (BinaryWriter writer = new BinaryWriter(file))
@@ -434,7 +434,7 @@ public class Game : MonoBehaviour
         SaveFile load = new SaveFile();
         Debug.Log("<b>Game:</b> Loading Score...");
 
-        string DestinationFilePath = Application.dataPath + FILE_SAVE;
+        string DestinationFilePath = Application.persistentDataPath + FILE_SAVE;
 
         // With no file, both records start at 0.
         if (File.Exists(DestinationFilePath))

@@ -213,6 +213,7 @@ public class Player : MonoBehaviour
         switch (State)
         {
             case States.Blocked:
+                _body.velocity = Vector3.zero;
                 break;
 
             case States.Walking:
@@ -269,6 +270,7 @@ public class Player : MonoBehaviour
         }
         else
         {
+            _body.velocity = Vector3.zero;
             // When stopping in the rising half, the phase is mirrored into the falling half at the
             // same height, e.g. 0.3 becomes 0.7, so the player lands instead of climbing on.
             if (_jumpT < 0.5f)
@@ -341,6 +343,7 @@ public class Player : MonoBehaviour
             // handler is in place before it can run.
             _currentPuzzle.OnPuzzleClosed += ExitPuzzleAction;
             State = States.PuzzleSolving;
+            _body.velocity = Vector3.zero;
         }
     }
 

@@ -89,9 +89,10 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
     private void Close(PuzzleCloseTypes type)
     {
         Debug.LogFormat("Now closing puzzle '{0}'", name);
-        // Closing twice is ignored while IsOpen is true; Game is notified at once, but IsOpen only
-        // clears a frame later.
+        // IsOpen clears at once, so a second close before the routine runs is ignored; Game is
+        // notified at once, the prompt closes a frame later.
         if (!IsOpen) return;
+        IsOpen = false;
 
         if (type == PuzzleCloseTypes.Fail)
         {
@@ -152,7 +153,7 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
 
         // _tintT ping-pongs between 0 and 0.5; at 0.5 per second each sweep takes one second.
         _tintT = Mathf.Clamp(_tintT + _tintDirection * TINT_SPEED * Time.deltaTime, MIN_TINT, MAX_TINT);
-        float t = BriletiaMath.Lerp(MIN_TINT, MAX_TINT, _tintT, InterpolationTypes.Smoother);
+        float t = BriletiaMath.Lerp(MIN_TINT, MAX_TINT, _tintT / MAX_TINT, InterpolationTypes.Smoother);
 
         UpdateMaterialTints(t);
 

@@ -23,7 +23,7 @@ public abstract class EngineTest : IDisposable
         Console.SetOut(_log);
     }
 
-    protected static string SaveFolder { get { return Application.dataPath + "/Save"; } }
+    protected static string SaveFolder { get { return Application.persistentDataPath + "/Save"; } }
 
     protected string Log { get { return _log.ToString(); } }
 

@@ -121,8 +121,10 @@ public class GameTests : EngineTest
         Assert.True(Player.transform.eulerAngles.x > 300);
         Run("wait 1");
         Assert.Equal(new Vector3(Player.transform.position.x - 7, 10, Player.transform.position.z - 7), Camera.main.transform.position);
+        float stoppedX = Player.transform.position.x;
         Run("wait 120");
         Assert.Equal(0.5f, Player.transform.position.y, 3);
+        Assert.Equal(stoppedX, Player.transform.position.x, 3);
     }
 
     [Fact]
@@ -132,10 +134,13 @@ public class GameTests : EngineTest
         Run("wait 480", "press Space");
         Assert.Contains("No active interactable found in 1.5 unit radius.", Log);
 
-        Run("hold W 65", "press Space");
+        Run("hold W 64", "hold W Space 1");
+        float openedX = Player.transform.position.x;
+        Run("wait 30");
 
         Puzzle north = Named<Puzzle>("FastClick_North");
         Assert.True(north.IsOpen);
+        Assert.Equal(openedX, Player.transform.position.x, 3);
         Assert.True(north.transform.GetChild(0).gameObject.activeSelf);
         Assert.False(Named<Puzzle>("FastClick_West").IsOpen);
         Assert.Equal(Player.States.PuzzleSolving, Player.State);
@@ -173,6 +178,7 @@ public class GameTests : EngineTest
         Assert.True(north.IsInteractable);
         Assert.Equal(0, Game.StatsRuntime.Score);
         Assert.Equal(Player.States.Walking, Player.State);
+        Assert.Single(Log.Split("Now closing puzzle").Skip(1));
     }
 
     /// <summary>
@@ -260,8 +266,16 @@ public class GameTests : EngineTest
         StartRound();
         SolveFastClick(OpenNorth());
 
-        Run("wait 3600");
+        Run("wait 3000");
+        while (!Game.EndMenu.gameObject.activeSelf)
+        {
+            Run("hold D 1");
+        }
+        Run("wait 1");
+        float blockedX = Player.transform.position.x;
+        Run("wait 60");
 
+        Assert.Equal(blockedX, Player.transform.position.x, 3);
         Assert.True(Game.EndMenu.gameObject.activeSelf);
         Assert.False(Game.HUD.gameObject.activeSelf);
         Assert.Equal(Player.States.Blocked, Player.State);

@@ -88,9 +88,13 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>
-        /// The program's own folder; Resources/ and Save/ lie under it.
+        /// The program's own folder; Resources/ lies under it.
         /// </summary>
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+        /// <summary>
+        /// The user's writable data folder for this program (its name), where Save/ lies.
+        /// </summary>
+        public static string persistentDataPath { get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppDomain.CurrentDomain.FriendlyName); } }
         /// <summary>
         /// This host only plays: true from the start, the scene's Awake and OnEnable included.
         /// </summary>
