@@ -116,7 +116,6 @@ public abstract class Puzzle : MonoBehaviour, I_Interactable
 
         _controlsParent.gameObject.SetActive(false);
         ClosePrompt();
-        IsOpen = false;
 
         if (OnPuzzleClosed != null)
         {
