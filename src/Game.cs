@@ -147,7 +147,7 @@ public class Game : MonoBehaviour
 
     public static void ClearGameState()
     {
-        Debug.Log("<b>Game:</b> Clear Game State");
+        Debug.Log(LOGGER_GAME + "Clear Game State");
 
         if (Player)
         {
@@ -241,11 +241,11 @@ public class Game : MonoBehaviour
                         Puzzle Puzzle = PL.Puzzle;
                         Transform PuzzleMarker = PL.PuzzleMarker.transform;
 
-                        Vector3 fromPuzzleToPlayer = Puzzle.transform.position - Player.transform.position;
+                        Vector3 fromPlayerToPuzzle = Puzzle.transform.position - Player.transform.position;
                         // Flattened to the ground plane so the marker points at the puzzle
                         // horizontally; if the player is directly over it the length is zero and
                         // Dir is zero, so the marker sits over the player.
-                        Vector3 projected = new Vector3(fromPuzzleToPlayer.x, 0.0f, fromPuzzleToPlayer.z);
+                        Vector3 projected = new Vector3(fromPlayerToPuzzle.x, 0.0f, fromPlayerToPuzzle.z);
                         float ProjectedLength = projected.magnitude;
                         Vector3 Dir = projected.normalized;
 
@@ -375,7 +375,7 @@ public class Game : MonoBehaviour
     public static void SaveHighscore()
     {
         /// Save
-        Debug.Log("<b>Game:</b> Saving Score...");
+        Debug.Log(LOGGER_GAME + "Saving Score...");
 
         // Flags compare with the old records before they are overwritten below, and the shown
         // highest values are also the old ones.
@@ -410,8 +410,8 @@ public class Game : MonoBehaviour
         SaveFile.Highscore = Mathf.Max(SaveFile.Highscore, StatsRuntime.Score);
         SaveFile.MaxComboLevel = Mathf.Max(SaveFile.MaxComboLevel, StatsRuntime.ComboLevel);
 
-        bool noNewHighScore = StatsRuntime.NewHighscoreAchieved || StatsRuntime.NewComboLevelAchieved;
-        Handle.WifeImage.sprite = noNewHighScore ? Handle.WifeGood : Handle.WifeBad;
+        bool newRecordAchieved = StatsRuntime.NewHighscoreAchieved || StatsRuntime.NewComboLevelAchieved;
+        Handle.WifeImage.sprite = newRecordAchieved ? Handle.WifeGood : Handle.WifeBad;
 
         // Save lives under the user's writable data folder; the directory is created first so
         // FileMode.Create can write there.
@@ -432,7 +432,7 @@ public class Game : MonoBehaviour
     public static SaveFile LoadHighscore()
     {
         SaveFile load = new SaveFile();
-        Debug.Log("<b>Game:</b> Loading Score...");
+        Debug.Log(LOGGER_GAME + "Loading Score...");
 
         string DestinationFilePath = Application.persistentDataPath + FILE_SAVE;
 
