@@ -67,15 +67,15 @@ public class ButtonPrompt : MonoBehaviour
         if(_iconRenderer != null)
         {
             _iconRenderer.color = _disabled ? ICON_DISABLED_COLOR : ICON_COLOR;
-            _iconRenderer.sprite = GetPromptIconPath(_controlType);
+            _iconRenderer.sprite = GetPromptIcon(_controlType);
         }
     }
 
     /// <summary>
-    /// Despite the name, loads and returns the sprite itself from a Resources folder; unknown
-    /// control types give null, and a missing asset also yields null.
+    /// Loads the control's icon sprite from a Resources folder; unknown control types give null,
+    /// and a missing asset also yields null.
     /// </summary>
-    public static Sprite GetPromptIconPath(PlayerControls controlType)
+    public static Sprite GetPromptIcon(PlayerControls controlType)
     {
         string path = PROMPTS_BASE_PATH;
         switch(controlType)

@@ -58,7 +58,7 @@ public class Puzzle_Sort : Puzzle
 
         _clothingSprites = Resources.LoadAll<Sprite>("ClothingIcons/");
         // Shuffles once per puzzle instance; the mapping stays the same across reopenings.
-        SortColors();
+        ShuffleColors();
     }
 
     protected override void Update()
@@ -132,7 +132,7 @@ public class Puzzle_Sort : Puzzle
     /// <summary>
     /// Assigns each direction a distinct colour by drawing indices without replacement.
     /// </summary>
-    private void SortColors()
+    private void ShuffleColors()
     {
         List<int> availableColors = new List<int>();
         for (int i=0; i<_itemColors.Length; i++)
