@@ -67,11 +67,11 @@ namespace Briletia.Sound
         /// </summary>
         public float StaticPitch => _staticPitch;
         /// <summary>
-        /// Only used with PitchModulations.PingPong. Uses the min pitch value as the start value.
+        /// Only used with PitchModulations.Continuous. Uses the min pitch value as the start value.
         /// </summary>
         public float StartPitch => _startPitch;
         /// <summary>
-        /// Only used with PitchModulations.PingPong. Uses the max pitch value as the end value.
+        /// Only used with PitchModulations.Continuous. Uses the max pitch value as the end value.
         /// </summary>
         public float EndPitch => _endPitch;
         /// <summary>
@@ -142,11 +142,11 @@ namespace Briletia.Sound
         /// </summary>
         [SerializeField, HideInInspector] private float _staticPitch = 1.0f;
         /// <summary>
-        /// Only used with PitchModulations.PingPong. Uses the min pitch value as the start value.
+        /// Only used with PitchModulations.Continuous. Uses the min pitch value as the start value.
         /// </summary>
         [SerializeField, HideInInspector] private float _startPitch = 1.0f;
         /// <summary>
-        /// Only used with PitchModulations.PingPong. Uses the max pitch value as the end value.
+        /// Only used with PitchModulations.Continuous. Uses the max pitch value as the end value.
         /// </summary>
         [SerializeField, HideInInspector] private float _endPitch = 1.5f;
         /// <summary>
