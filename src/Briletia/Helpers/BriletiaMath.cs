@@ -79,7 +79,7 @@ namespace Briletia.Helpers
         /// </summary>
         public static int Lerp(int a, int b, float t, InterpolationTypes type, IntRounding rounding)
         {
-            float value = Lerp((float)a, b, t, type);
+            float value = Lerp(a, b, t, type);
             switch (rounding)
             {
                 case IntRounding.Floor:
