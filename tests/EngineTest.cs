@@ -27,7 +27,7 @@ public abstract class EngineTest : IDisposable
 
     protected string Log { get { return _log.ToString(); } }
 
-    protected static void Frames(int count, float deltaTime = 1.0f / 60.0f)
+    protected static void Frames(int count, float deltaTime = Session.FRAME_LENGTH)
     {
         for (int i = 0; i < count; i++)
         {

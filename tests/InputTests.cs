@@ -144,13 +144,13 @@ public class InputTests : EngineTest
         };
 
         Assert.True(passes());
-        Frames(18, 1 / 60f);
+        Frames(18);
         Assert.False(passes());
-        Frames(13, 1 / 60f);
+        Frames(13);
         Assert.True(passes());
-        Frames(3, 1 / 60f);
+        Frames(3);
         Assert.False(passes());
-        Frames(4, 1 / 60f);
+        Frames(4);
         Assert.True(passes());
 
         Assert.Equal(0, ints.Update(0));
